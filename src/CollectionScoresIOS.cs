@@ -25,7 +25,7 @@ public class CollectionScoresIOS : CollectionScores {
 
 			GCLeaderBoard leadBoard = GameCenterManager.GetLeaderBoard(id);
 
-			for(int i=1; i < 30; i++) {
+			for(int i=1; i <= 30; i++) {
 
 				gcScore = leadBoard.GetScore(i, GCBoardTimeSpan.ALL_TIME, GCCollectionType.FRIENDS);
 				if(gcScore == null) {continue;}

@@ -22,7 +22,7 @@ public class InterstitialBanners : ContinuousAdSystem
 	}
 	
 	public override bool isSupported() {
-		return Settings.USE_INTERSTITIAL_ADS;
+		return SettingsDaddy.USE_ADS;
 	}
 	
 	public override void enableAds() {

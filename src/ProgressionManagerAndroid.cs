@@ -40,7 +40,7 @@ public class ProgressionManagerAndroid : ProgressionManagerAbstract
         addAchievementMap(achievementPrefix + "_more_than_100_meters_x5", "GPGS_ACHIEVEMENT_ID_16");
         addAchievementMap(achievementPrefix + "_100_falls", "GPGS_ACHIEVEMENT_ID_17");
         addAchievementMap(achievementPrefix + "_250_falls", "GPGS_ACHIEVEMENT_ID_18");
-        addAchievementMap(achievementPrefix + "_500_falls", "GPGS_ACHIEVEMENT_ID_07");
+        addAchievementMap(achievementPrefix + "_500_falls", "GPGS_ACHIEVEMENT_ID_19");
         addAchievementMap(achievementPrefix + "_5_friend_beaten", "GPGS_ACHIEVEMENT_ID_20");
     }
 

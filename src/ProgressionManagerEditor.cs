@@ -1,6 +1,4 @@
 using UnityEngine;
-using com.daltaVia.gameServices.manager;
-using PriveZo;
 
 public class ProgressionManagerEditor : ProgressionManagerAbstract 
 {

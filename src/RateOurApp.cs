@@ -35,7 +35,7 @@ public class RateOurApp : MonoBehaviour
         gameObject.SetActive(false);
 
         // I only need to track Player progress until it starts popping up
-        if (_numOfFalls < trickerAfter)
+        if (_numOfFalls <= trickerAfter)
         {
             ManagerTransition.script.onLevelStarted += onLevelRestarted;
         }

@@ -1,0 +1,7 @@
+public class StringUtils
+{
+	public static string replaceUnderscoreWithDashes(string text)
+	{
+		return text.Replace("_", "-");
+	}
+}
