@@ -77,8 +77,8 @@ public static class BootScene
         CollapseMenu menu = score.AddComponent<CollapseMenu>();
         GameObject menuContainer = child(score, "container", Vector3.zero);
         menu.container = menuContainer.transform;
-        button(menuContainer, "icon-highscore", new Vector3(0f, 1.1f, 0f));
-        button(menuContainer, "icon-achievements", new Vector3(0f, 2.2f, 0f));
+        button(menuContainer, "icon-highscore", new Vector3(-1.1f, 0f, 0f));
+        button(menuContainer, "icon-achievements", new Vector3(-2.2f, 0f, 0f));
         button(right, "icon-plus", Vector3.zero);
         button(right, "icon-close", Vector3.zero);
 
