@@ -8,9 +8,9 @@ using System.Text.Json;
 
 namespace UnityEngine
 {
-    public enum RuntimePlatform { OSXEditor, WindowsEditor, LinuxEditor, IPhonePlayer, Android }
+    public enum RuntimePlatform { Android, IPhonePlayer }
 
-    public enum KeyCode { None, Backspace, Return, Escape, Space }
+    public enum KeyCode { None, Escape }
 
     public static class Application
     {
@@ -139,7 +139,6 @@ namespace UnityEngine
     {
         static string[] _names = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI" };
         public static int NameToLayer(string name) { return Array.IndexOf(_names, name); }
-        public static string LayerToName(int layer) { return layer >= 0 && layer < _names.Length ? _names[layer] : ""; }
     }
 
     public class WWW
