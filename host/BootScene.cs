@@ -70,15 +70,18 @@ public static class BootScene
         GameObject ui = new GameObject("MainUI");
         ui.AddComponent<MainUI>();
 
+        // Turned 180° about z: the buttons that setMode slides to negative local y stack up the right
+        // edge, and the score menu (positive local x) opens to the left, onto the screen.
         GameObject right = child(ui, "container-right", Vector3.zero);
+        right.transform.localEulerAngles = new Vector3(0f, 0f, 180f);
         button(right, "icon-restart", Vector3.zero).AddComponent<RotateButton>();
         button(right, "icon-walk-in", Vector3.zero);
         GameObject score = button(right, "icon-score", Vector3.zero);
         CollapseMenu menu = score.AddComponent<CollapseMenu>();
         GameObject menuContainer = child(score, "container", Vector3.zero);
         menu.container = menuContainer.transform;
-        button(menuContainer, "icon-highscore", new Vector3(-1.1f, 0f, 0f));
-        button(menuContainer, "icon-achievements", new Vector3(-2.2f, 0f, 0f));
+        button(menuContainer, "icon-highscore", new Vector3(1.1f, 0f, 0f));
+        button(menuContainer, "icon-achievements", new Vector3(2.2f, 0f, 0f));
         button(right, "icon-plus", Vector3.zero);
         button(right, "icon-close", Vector3.zero);
 

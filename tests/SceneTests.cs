@@ -8,6 +8,16 @@ public class SceneTests : World
         return GameObject.Find(name);
     }
 
+    // Taps a button at its screen pixel, once all of it is seen to lie on the screen.
+    void tap(string name)
+    {
+        Bounds b = button(name).GetComponent<BoxCollider2D>().bounds;
+        Camera cam = Statics.script.cameraUI;
+        Vector3 low = cam.WorldToScreenPoint(b.center - b.size * 0.5f), high = cam.WorldToScreenPoint(b.center + b.size * 0.5f);
+        Assert.True(low.x >= 0 && low.y >= 0 && high.x <= Screen.width && high.y <= Screen.height, name + " lies off the screen");
+        clickOn(button(name));
+    }
+
     [Fact]
     public void LoadNewLevelCoversLoadsRevealsAndDropsARequestMadeMeanwhile()
     {
@@ -75,17 +85,17 @@ public class SceneTests : World
         Assert.False(ui.effectBtnClose.isVisible());
         Assert.Equal(-3.1f, button("icon-walk-in").transform.localPosition.y, 3);
 
-        clickOn(button("icon-walk-in"));
+        tap("icon-walk-in");
         seconds(1);
         Assert.Equal("walk_in_closet", Application.loadedLevelName);
-        clickOn(button("icon-walk-in"));
+        tap("icon-walk-in");
         Assert.Contains("Sound: click-no", printed);
         Assert.False(ManagerTransition.script.isLoading());
 
-        clickOn(button("icon-gift"));
+        tap("icon-gift");
         seconds(1);
         Assert.Equal("gift_unwrapping", Application.loadedLevelName);
-        clickOn(button("icon-plus"));
+        tap("icon-plus");
         seconds(1);
         Assert.Equal("settings", Application.loadedLevelName);
         Assert.Contains("GameAnalytics: gift-unwrapping:plus-menu", printed);
@@ -100,15 +110,15 @@ public class SceneTests : World
         seconds(1);
         Assert.False(button("icon-highscore").GetComponent<UIButtonEffect>().isVisible());
 
-        clickOn(button("icon-score"));
+        tap("icon-score");
         seconds(0.5f);
-        clickOn(button("icon-highscore"));
+        tap("icon-highscore");
         Assert.Contains("showing the leaderboards", printed);
         Assert.False(button("icon-highscore").GetComponent<UIButtonEffect>().isVisible());
 
-        clickOn(button("icon-score"));
+        tap("icon-score");
         seconds(0.5f);
-        clickOn(button("icon-achievements"));
+        tap("icon-achievements");
         Assert.Contains("showing the achievements", printed);
     }
 
@@ -122,12 +132,12 @@ public class SceneTests : World
         ui.onGameTap += () => taps++;
         ui.setMode(ui.modeInGame);
         Frames.Run(0.01f);
-        clickOn(button("icon-restart"));
+        tap("icon-restart");
         Assert.Equal(0, restarts);
 
         seconds(1);
-        clickOn(button("icon-restart"));
-        clickOn(button("icon-restart"));
+        tap("icon-restart");
+        tap("icon-restart");
         Assert.Equal(1, restarts);
         Assert.Equal(0, taps);
 

@@ -130,11 +130,21 @@ namespace UnityEngine
         public Vector3 localScale { get; set; } = Vector3.one;
         public Vector3 localEulerAngles { get; set; }
 
-        // No rotation or scale in the composition: world = parent's world + local.
+        // As the engine composes it: world = parent's world + local turned by the parent's turn about z.
+        // No other rotation and no scale in the composition.
         public Vector3 position
         {
-            get { return _parent == null ? localPosition : _parent.position + localPosition; }
-            set { localPosition = _parent == null ? value : value - _parent.position; }
+            get { return _parent == null ? localPosition : _parent.position + turn(localPosition, _parent.angleZ); }
+            set { localPosition = _parent == null ? value : turn(value - _parent.position, -_parent.angleZ); }
+        }
+
+        float angleZ { get { return (_parent == null ? 0f : _parent.angleZ) + localEulerAngles.z; } }
+
+        static Vector3 turn(Vector3 v, float degrees)
+        {
+            double r = degrees * Math.PI / 180.0;
+            float c = (float)Math.Cos(r), s = (float)Math.Sin(r);
+            return new Vector3(v.x * c - v.y * s, v.x * s + v.y * c, v.z);
         }
 
         public Transform parent
