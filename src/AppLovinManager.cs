@@ -145,9 +145,7 @@ public class AppLovinManager : MonoBehaviour
         
         if(currentData == null || currentData == string.Empty)
         {
-            // The first ever record starts at 1 although no video has been rewarded, and
-            // _currentWatched stays 0 for this call.
-            PlayerPrefs.SetString(ADS_MAX_PREFIX, today + breakCharacter + "1");
+            PlayerPrefs.SetString(ADS_MAX_PREFIX, today + breakCharacter + inc);
             return;
         }
         

@@ -120,10 +120,13 @@ public class AdsTests : World
         Assert.True(Character.script.canWalk());
     }
 
-    [Fact]
-    public void RewardedVideosLoadShowAndRewardTenADayFromYesterdaysTen()
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public void RewardedVideosLoadShowAndRewardTenADay(bool afterYesterdaysTen)
     {
-        PlayerPrefs.SetString("adsdailymax", DateTime.Today.AddDays(-1).ToString("d") + "-10");
+        if (afterYesterdaysTen)
+            PlayerPrefs.SetString("adsdailymax", DateTime.Today.AddDays(-1).ToString("d") + "-10");
         boot();
         List<string> said = new List<string>(), want = new List<string>();
         AppLovinManager.script.onReward += said.Add;
