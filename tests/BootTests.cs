@@ -7,6 +7,8 @@ public class BootTests : World
     public void BootSignsInMakesTheSaveSystemAndLoadsTheLastLevel()
     {
         boot();
+        // Kept across loads, so only Startup's own removal can take it away.
+        SetSnailLogo.script.gameObject.AddComponent<DontDestroyOnLoad>();
         Camera bg = GameObject.Find("CameraMain").GetComponent<Camera>();
         Assert.Equal(Color.white, bg.backgroundColor);
         Assert.IsType<SaveDataSystemDekstop>(SaveDataManager.getInstance().system);

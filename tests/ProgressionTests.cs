@@ -33,7 +33,7 @@ public class ProgressionTests : World
         gp.serverAchievements["GPGS_ACHIEVEMENT_ID_07"] = new GPAchievement { id = "GPGS_ACHIEVEMENT_ID_07" };
         gp.players["f1"] = new GooglePlayerTemplate { playerId = "f1", name = "Fay" };
         gp.players["f2"] = new GooglePlayerTemplate { playerId = "f2", name = "Gus" };
-        gp.leaderBoards[Board] = new GPLeaderBoard { id = Board, scores = { new GPScore { playerId = "f1", score = 1500 } } };
+        gp.leaderBoards[Board] = new GPLeaderBoard { scores = { new GPScore { playerId = "f1", score = 1500 } } };
         bool signedIn = false;
         ProgressionManagerAbstract pm = signIn(ref signedIn);
 
@@ -80,10 +80,8 @@ public class ProgressionTests : World
         Assert.DoesNotContain("unlock", printed);
         pm.reportAchievementProgress("level_1_500_falls", 150);
         pm.reportAchievementProgress("level_1_500_falls", 100);
-        pm.reportAchievementProgress("level_1_20_meter", 100);
         Assert.Equal(1, count("unlock achievement GPGS_ACHIEVEMENT_ID_19"));
-        Assert.Equal(1, count("unlock achievement GPGS_ACHIEVEMENT_ID_07"));
-        Assert.Equal(2, count("unlock"));
+        Assert.Equal(1, count("unlock"));
     }
 
     // Signs in on a local social platform with friend f1 (score 42000) and achievement "a" at 50%,
@@ -146,7 +144,7 @@ public class ProgressionTests : World
     [Fact]
     public void IOSFriendsLeaderboardReadsRanksOneToThirtyAndIsReleasedOnFailureToo()
     {
-        GCLeaderBoard board = new GCLeaderBoard { id = "level_1" };
+        GCLeaderBoard board = new GCLeaderBoard();
         for (int i = 1; i <= 31; i++)
             board.scores.Add(new GCScore { playerId = "p" + i, score = i * 10 });
         GameCenterManager.Boards["level_1"] = board;

@@ -56,7 +56,16 @@ public class SaveDataTests : World
     }
 
     [Fact]
-    public void AfterSignInTheCloudIsMergedByTheRulesUploadedAndReportedReady()
+    public void AfterSignInTheCloudIsMergedByTheRulesUploadedAndReportedReadyWhateverTheCulture()
+    {
+        // The synced text keeps its types and numbers on a device with a decimal comma too.
+        CultureInfo c = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+        try { mergeAfterSignIn(); }
+        finally { CultureInfo.CurrentCulture = c; }
+    }
+
+    void mergeAfterSignIn()
     {
         AGSWhispersyncClient.Cloud["data"] = "gifts_regular:i:5;highscore_level_1:f:20.5;purchase_no_ads:b:True";
         SaveDataSystemDekstop s = signIn();
@@ -134,25 +143,6 @@ public class SaveDataTests : World
         Assert.Equal(new[] { 2, 6, 0 }, new[] { s.getInt("gifts_regular"), s.getInt("gifts_golden"), applied });
         Assert.False(PlayerPrefs.HasKey("gifts_regular_used"));
         Assert.True(s.getBoolean("purchase_no_ads"));
-    }
-
-    [Fact]
-    public void SyncTextKeepsEachTypeInKeyOrderWhateverTheCulture()
-    {
-        CultureInfo c = CultureInfo.CurrentCulture;
-        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
-        try
-        {
-            HastableSerializeAble h = new HastableSerializeAble();
-            h.set("b", 2);
-            h.set("a", 1.5f);
-            h.set("c", true);
-            string t = h.getSerialized();
-            h.setSerialized(t);
-            Assert.Equal("a:f:1.5;b:i:2;c:b:True", t);
-            Assert.Equal(new object[] { 1.5f, 2, true }, new[] { h.get("a"), h.get("b"), h.get("c") });
-        }
-        finally { CultureInfo.CurrentCulture = c; }
     }
 
     [Fact]

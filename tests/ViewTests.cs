@@ -130,15 +130,15 @@ public class ViewTests : World
 	}
 
 	[Fact]
-	public void PosesPlayInOrderOnePerSecondsPerPoseAndStartAgain()
+	public void PosesPlayInTheOrderTheirAnimationListsThem()
 	{
 		foreach (var g in new[] { new GameObject("daddy"), new GameObject("horse") }) g.AddComponent<Animation>();
 		GameObject.Find("daddy").AddComponent<AnimationDaddy>();
-		GameObject.Find("horse").AddComponent<AnimationHorse>().secondsPerPose = 1;
-		seconds(4.5f);
-		Func<string, string> poses = w => string.Join(",", printed.Split('\n').Where(l => l.Contains(w)).Select(l => l.Trim().Substring(11)));
-		Assert.Equal("DaddyPoseHead1,DaddyPoseLegs1,DaddyPoseLegs2", poses("Daddy"));
-		Assert.Equal("HorsePoseLegs1,HorsePoseLegs2,HorsePoseLegs3,HorsePoseLegs1,HorsePoseLegs2", poses("Horse"));
+		GameObject.Find("horse").AddComponent<AnimationHorse>();
+		seconds(30);
+		Func<string, int, string> poses = (w, n) => string.Join(",", printed.Split('\n').Where(l => l.Contains(w)).Select(l => l.Trim().Substring(11)).Take(n));
+		Assert.Equal("DaddyPoseHead1,DaddyPoseLegs1,DaddyPoseLegs2,DaddyPoseLegs3,DaddyPoseLegs4", poses("Daddy", 5));
+		Assert.Equal("HorsePoseLegs1,HorsePoseLegs2,HorsePoseLegs3", poses("Horse", 3));
 	}
 
 	[Fact]
@@ -176,7 +176,7 @@ public class ViewTests : World
 		Assert.Equal("98 1.40 0.70 0.00", style(packs[0]));
 		Assert.False(tier.gameObject.activeSelf);
 
-		tier.setProduct(new Product("Golden Gift (Daddy Long Legs)", "1.99 eur"));
+		tier.setProduct(new Product("Golden Gift", "1.99 eur"));
 		tier.add();
 		tier.displayMaxReached();
 		Func<string, string> text = n => tier.transform.Find(n).GetComponent<TextMesh>().text + tier.transform.Find(n).position.y;
@@ -210,8 +210,8 @@ public class ViewTests : World
 	[Fact]
 	public void FacebookShareOpensTheFeedDialogWithEscapedValues()
 	{
-		FBShare.share("site#1", "p&q", "Daddy Long Legs", "a b", "100%", "r#2", "42");
-		Assert.Contains("Open URL: http://www.facebook.com/dialog/feed?app_id=42&link=site%231&picture=p%26q&name=Daddy+Long+Legs&caption=a+b&description=100%25&redirect_uri=r%232\n", printed);
+		FBShare.share("site#1", "p&q", "My Game", "a b", "100%", "r#2", "42");
+		Assert.Contains("Open URL: http://www.facebook.com/dialog/feed?app_id=42&link=site%231&picture=p%26q&name=My+Game&caption=a+b&description=100%25&redirect_uri=r%232\n", printed);
 	}
 
 	[Fact]

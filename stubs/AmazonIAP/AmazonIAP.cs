@@ -16,7 +16,6 @@ namespace com.amazon.device.iap.cpt
         public string sku;
     }
 
-    #pragma warning disable CS0414 // events that the stand-in never raises
     public static class AmazonIAPManager
     {
         public static event Action<List<string>, List<AmazonReceipt>> purchaseUpdatesRequestSuccessfulEvent;

@@ -51,7 +51,6 @@ public static class GameCenterManager
 
 public class GCLeaderBoard
 {
-    public string id;
     // In rank order: the first is rank 1.
     public List<GCScore> scores = new List<GCScore>();
 

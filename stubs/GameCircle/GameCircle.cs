@@ -14,7 +14,6 @@ public static class GameCircleSocial
     public static ISocialPlatform Instance { get { return _instance ?? (_instance = new LocalSocialPlatform()); } }
 }
 
-#pragma warning disable CS0414 // events that the stand-in never raises
 public static class AGSWhispersyncClient
 {
     public static event Action OnNewCloudDataEvent;

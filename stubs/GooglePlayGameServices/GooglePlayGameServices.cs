@@ -124,7 +124,7 @@ public class GooglePlayManager : SA_EventDispatcher
     {
         Console.WriteLine("Google Play: score " + score + " on " + leaderboardId);
         GPLeaderBoard board = GetLeaderBoard(leaderboardId);
-        if (board == null) leaderBoards[leaderboardId] = board = new GPLeaderBoard { id = leaderboardId };
+        if (board == null) leaderBoards[leaderboardId] = board = new GPLeaderBoard();
         board.scores.RemoveAll(s => s.playerId == LOCAL_PLAYER_ID);
         board.scores.Add(new GPScore { playerId = LOCAL_PLAYER_ID, score = score });
     }
@@ -135,7 +135,6 @@ public class GooglePlayManager : SA_EventDispatcher
 
 public class GPLeaderBoard
 {
-    public string id;
     public List<GPScore> scores = new List<GPScore>();
 
     public GPScore GetScoreByPlayerId(string playerId, GPBoardTimeSpan span, GPCollectionType collection)
@@ -153,7 +152,6 @@ public class GPScore
 public class GPAchievement
 {
     public string id;
-    public string name;
     public GPAchievementState state = GPAchievementState.STATE_REVEALED;
 }
 

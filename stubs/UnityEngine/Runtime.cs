@@ -132,7 +132,6 @@ namespace UnityEngine
         public static float Max(float a, float b) { return Math.Max(a, b); }
         public static int RoundToInt(float f) { return (int)Math.Round(f); }
         public static int FloorToInt(float f) { return (int)Math.Floor(f); }
-        public static float Lerp(float a, float b, float t) { return a + (b - a) * Math.Clamp(t, 0f, 1f); }
     }
 
     public static class LayerMask
