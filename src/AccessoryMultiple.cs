@@ -51,8 +51,7 @@ public class AccessoryMultiple : Accessory
 
 	public override void parseItem (Transform character)
 	{
-		// _accContainer is appended to, not cleared, so calling this twice keeps the earlier
-		// entries while loops stop at the new count.
+		_accContainer.Clear();
 		_numOfItems = prefabAccessories.Count;
 		PoolItem prefabAccessory;
 		Accessory accessoryScript;

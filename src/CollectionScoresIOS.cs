@@ -7,18 +7,18 @@ public class CollectionScoresIOS : CollectionScores {
 
 	public CollectionScoresIOS(CollectionFriends friends, string levelId) : base(friends, levelId) {
 
-		GameCenterManager.OnScoresListLoaded += onListLoaded;
-
 	}
 
 	protected override void reload() {
 
+		GameCenterManager.OnScoresListLoaded += onListLoaded;
 		GameCenterManager.loadScore(id, 1, 30, GCBoardTimeSpan.ALL_TIME, GCCollectionType.FRIENDS);
 
 	}
 
 	private void onListLoaded(ISN_Result res) {
 
+		GameCenterManager.OnScoresListLoaded -= onListLoaded;
 		GCScore gcScore;
 
 		if(res.IsSucceeded) { 

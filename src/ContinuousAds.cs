@@ -159,7 +159,7 @@ public class ContinuousAds : MonoBehaviour
 	}
 	
 	public bool isAdsShowable() {
-		return !_isAdsShowable;
+		return _isAdsShowable;
 	}
 	
 	public void showAds() {

@@ -50,6 +50,12 @@ public class LeadboltInterstitialBanner : InterstitialBanner {
 			Character.script.enableWalk();
 	}
 	
+	public override void enableAds() {
+		base.enableAds();
+		
+		addListeners();
+	}
+	
 	void addListeners() {
 		if(_isListening)
 			return;

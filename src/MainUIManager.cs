@@ -91,14 +91,14 @@ public class MainUIManager : Manager<MainUIManager>
 		};
 
 		// Unlike _allButtons, this includes the achievements and highscore buttons, which are
-		// hit-tested but never shown or hidden by SetMode; the change-character button is left out
-		// of hit testing.
+		// hit-tested but never shown or hidden by SetMode.
 		_checkButtons = new List<UIButtonEffect>()
 		{
 			this.effectBtnGifts,
 			this.effectBtnRestart,
 			this.effectBtnWalkIn,
 			this.effectBtnScore,
+			this.effectBtnChange,
 			this.effectBtnPlus,
 			this.effectBtnClose,
 			this.effectBtnMech,

@@ -54,7 +54,8 @@ public class ProgressionManagerAbstract
     {
         FriendProfile profile = getFriendProfile(id);
 
-        profile.score = score;
+        if (profile != null)
+            profile.score = score;
     }
 
     protected void addFriendProfile(string id, string username, Texture2D image, long score = 0)

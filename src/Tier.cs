@@ -100,7 +100,7 @@ public class Tier : MonoBehaviour {
 	public void Update() {
 
 		// The text rises with the top pack but never drops below its start height.
-		_text1.position = (Vector2)new Vector2(_text1.position.x, Mathf.Max(_text1StartPos.y, _textFollowPack.position.y));
+		_text1.position = new Vector3(_text1.position.x, Mathf.Max(_text1StartPos.y, _textFollowPack.position.y), _text1.position.z);
 		_text2.position = _text1.position + _textStartOffset;
 
 	}
@@ -118,7 +118,7 @@ public class Tier : MonoBehaviour {
 		// Half the ticks are skipped, so a sparkle comes about once a second.
 		if(Random.value < 0.5f) {return;}
 
-		Transform pick = _packs[Mathf.FloorToInt(_packs.Count * Random.value)];
+		Transform pick = _packs[Mathf.Min(Mathf.FloorToInt(_packs.Count * Random.value), _packs.Count - 1)];
 
 		GlamourManager.script.addGlamour(pick.position, 1, 1, GlamourManager.script.prefabGlamour1);
 
@@ -147,8 +147,8 @@ public class Tier : MonoBehaviour {
 
 		for(int i=0; i < tot; i++) {
 
-			// pr runs from 0 to 1 along the stack; with 3 packs it is 0, 0.5 and 1.
-			pr = 1f/(tot-1) * i;
+			// pr runs from 0 to 1 along the stack; with 3 packs it is 0, 0.5 and 1, with one it is 0.
+			pr = tot > 1 ? 1f/(tot-1) * i : 0;
 
 			pack = _packs[i];
 

@@ -120,6 +120,28 @@ public class AdsTests : World
         Assert.True(Character.script.canWalk());
     }
 
+    [Fact]
+    public void HiddenAndShownAdsSaySoAndDisabledAdsShowAgainOnceEnabled()
+    {
+        boot();
+        ContinuousAds ads = ContinuousAds.script;
+        ads.hideAds();
+        Assert.False(ads.isAdsShowable());
+        ads.showAds();
+        Assert.True(ads.isAdsShowable());
+
+        ads.disableAds();
+        ads.enableAds();
+        PlayerPrefs.SetInt(N, 100);
+        add<Character>("character");
+        seconds(0.1f);
+        Assert.Contains("Leadbolt: show inapp", printed);
+        Assert.False(Character.script.canWalk());
+        AppTrackerAndroid.CloseAd();
+        Frames.Run(1f / 30f);
+        Assert.True(Character.script.canWalk());
+    }
+
     [Theory]
     [InlineData(false)]
     [InlineData(true)]

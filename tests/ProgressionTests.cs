@@ -164,10 +164,12 @@ public class ProgressionTests : World
 
         CollectionScoresIOS missing = new CollectionScoresIOS(friends, "level_9");
         released = false;
-        missing.onReloaded += () => released = true;
+        bool missingReleased = false;
+        missing.onReloaded += () => missingReleased = true;
         missing.load();
         Frames.Run(1f / 30f);
-        Assert.True(released);
+        Assert.True(missingReleased);
+        Assert.False(released);
         Assert.Empty(missing.scores);
     }
 

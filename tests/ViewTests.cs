@@ -124,9 +124,13 @@ public class ViewTests : World
 		Assert.Equal(1, head.childCount);
 		Assert.True(part.gameObject.activeSelf);
 		Assert.Equal(0.2f, part.transform.localPosition.x);
+		multi.parseItem(daddy);
+		PoolItem second = head.GetChild(1).GetComponent<PoolItem>();
+		Assert.Equal(0.3f, alpha(second));
 		UnityEngine.Object.Destroy(multi.gameObject);
 		seconds(0.1f);
 		Assert.False(part);
+		Assert.False(second);
 	}
 
 	[Fact]

@@ -130,6 +130,7 @@ namespace UnityEngine
     public static class Mathf
     {
         public static float Max(float a, float b) { return Math.Max(a, b); }
+        public static int Min(int a, int b) { return Math.Min(a, b); }
         public static int RoundToInt(float f) { return (int)Math.Round(f); }
         public static int FloorToInt(float f) { return (int)Math.Floor(f); }
     }
