@@ -21,14 +21,14 @@ public class Startup : MonoBehaviour {
 				
 		// Subscribe before gotoLastLoadedLevel so the loading event cannot fire before removeLogo
 		// is attached.
-		ManagerTransition.script.onNextLevelStartsLoading +=new ManagerTransition.NextLevelStartsLoading(removeLogo);
+		ManagerTransition.script.onNextLevelStartsLoading += removeLogo;
 		ManagerTransition.script.gotoLastLoadedLevel();		
 	}
 	
 	private void removeLogo()
 	{
 		// Unsubscribe first so later level loads do not run removeLogo again.
-		ManagerTransition.script.onNextLevelStartsLoading -=new ManagerTransition.NextLevelStartsLoading(removeLogo);
+		ManagerTransition.script.onNextLevelStartsLoading -= removeLogo;
 		// Destroy only if the logo still exists.
 		if(SetSnailLogo.script)
 			Destroy(SetSnailLogo.script.gameObject);
