@@ -6,7 +6,7 @@ public class IOSConflictComponent : MonoBehaviour {
 	{
 		// Kept across scene loads so external cloud-save changes still reach a listener.
 		GameObject.DontDestroyOnLoad(this);
-		bool didRegister = JCloudData.RegisterCloudDataExternalChanges(this);
+		JCloudData.RegisterCloudDataExternalChanges(this);
 	}
 	
 	public delegate void JCloudDataChange(JCloudDataExternalChange change);

@@ -120,20 +120,12 @@ public class ProgressionManagerAbstract
 
     protected string getLevelId(string levelId)
     {
-        string id = levelId;
-
         // Unmapped ids come back null, not unchanged.
-        id = _levelIdMapping[levelId] as string;
-
-        return id;
+        return _levelIdMapping[levelId] as string;
     }
 
     protected string getAchievementId(string achievementId)
     {
-        string id = achievementId;
-
-        id = _achievementIdMapping[achievementId] as string;
-
-        return id;
+        return _achievementIdMapping[achievementId] as string;
     }
 }
