@@ -22,7 +22,7 @@ public class ProgressionManagerAbstract
     /// <summary>
     /// Holds the same profiles as friends: this one for lookup by id, the list for insertion order.
     /// </summary>
-    protected Hashtable friendsOrdered = new Hashtable();
+    protected Hashtable friendsById = new Hashtable();
     protected List<FriendProfile> friends = new List<FriendProfile>();
 
     protected void fireOnUserAuthenticated()
@@ -65,7 +65,7 @@ public class ProgressionManagerAbstract
         if (profile == null)
         {
             profile = new FriendProfile(id, username, image, score);
-            friendsOrdered.Add(id, profile);
+            friendsById.Add(id, profile);
             friends.Add(profile);
         }
 
@@ -80,10 +80,10 @@ public class ProgressionManagerAbstract
 
     public FriendProfile getFriendProfile(string id)
     {
-        if (!authenticated() || !friendsOrdered.Contains(id))
+        if (!authenticated() || !friendsById.Contains(id))
             return null;
 
-        return friendsOrdered[id] as FriendProfile;
+        return friendsById[id] as FriendProfile;
     }
 
     public virtual void reportAchievementProgress(string id, double progress)
