@@ -235,22 +235,22 @@ public class MainUIManager : Manager<MainUIManager>
 	{
 		// Stays empty outside level_1 and level_2, so the event name and level to load are then
 		// empty.
-		string levelSize = string.Empty;
+		string levelName = string.Empty;
 
 		Manager<SoundLibManager>.script.Play("whistle");
 
 		// Switching character swaps between the two level scenes.
 		if (Manager<SceneControlManager>.script.IsCurrentScene("level_1"))
 		{
-			levelSize = "level_2";
+			levelName = "level_2";
 		}
 		else if (Manager<SceneControlManager>.script.IsCurrentScene("level_2"))
 		{
-			levelSize = "level_1";
+			levelName = "level_1";
 		}
 
-		Manager<AnalyticsManager>.script.TrackEvent(levelSize + ":char-change-btn-click");
-		Manager<SceneControlManager>.script.LoadNewLevel(levelSize, true);
+		Manager<AnalyticsManager>.script.TrackEvent(levelName + ":char-change-btn-click");
+		Manager<SceneControlManager>.script.LoadNewLevel(levelName, true);
 	}
 
 	private void OnLevelChange()
