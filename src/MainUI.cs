@@ -179,17 +179,17 @@ public class MainUI : MonoBehaviour
 
 
 		UIButtonEffect 	effectButton	= null;
-		// Each shown button gets the previous delay minus 2.2, so the first three get -0.9, -3.1
+		// Each shown button gets the previous local y minus 2.2, so the first three get -0.9, -3.1
 		// and -5.3.
-		float			tNextDelay		= -0.9f;
+		float			tNextPosY		= -0.9f;
 
 		for (int i = 0; i < len; i++)
 		{
 			effectButton = _allButtons[i];
 			if (active.Contains(effectButton) == true)
 			{
-				effectButton.show( 0.8f, tNextDelay);
-				tNextDelay -= 2.2f;
+				effectButton.show( 0.8f, tNextPosY);
+				tNextPosY -= 2.2f;
 			}
 			else
 			{
